@@ -22,7 +22,7 @@ public class SummonGhosts : Spell
         {
             return;
         }
-        Debug.Log("using fireball");
+        Debug.Log("using summon ghosts");
 
         var spawnPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // ScreenToWorldPoint returns the camera's z, so it is flattened to 0 to keep the ghosts
