@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -24,12 +23,6 @@ public class JobTests
     private static T Get<T>(string name) => Find(name).GetComponent<T>();
     private static bool Shown(string name) => Driver.Objects.Any(o => o.name == name && o.activeInHierarchy);
     private static string Message => Shown("Messages") ? Get<Text>("MessageText").text : null;
-
-    private static string ClickOn(string name)
-    {
-        Vector3 p = Find(name).transform.position;
-        return string.Format(CultureInfo.InvariantCulture, "click {0} {1}", p.x, p.y);
-    }
 
     private static Soldier[] Enemies => Army.enemyArmy.GetComponentsInChildren<Soldier>();
 
@@ -212,7 +205,7 @@ public class JobTests
         Get<BattleSetUp>("BattleSetUp").SelectArcher();
         Play("press PlaceArcher", "click 3 0", "click -2 0", "click -2 0");
         Assert.Equal(4, Player.player.skeletons);
-        Assert.Single(Army.playersArmy.GetComponentsInChildren<Soldier>().Where(s => s.unitType == BattleSetUp.Unit.skeleton));
+        Assert.Single(Army.playersArmy.GetComponentsInChildren<Soldier>(), s => s.unitType == BattleSetUp.Unit.skeleton);
         Assert.True(Shown("BattleSetUp"));
         Play("press Formation", "click -2 1", "show");
         Assert.Equal(0, Player.player.skeletons);
