@@ -22,7 +22,7 @@ public static class Program
     public static string Run(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        string command = w.FirstOrDefault();
+        string command = w.FirstOrDefault(), said = "";
         if (command == "wait" && w.Length == 2)
         {
             Driver.Wait(Number(w[1]));
@@ -32,7 +32,7 @@ public static class Program
         {
             Selectable control = Find<Selectable>(w[1]);
             if (control == null) return "no " + w[1] + " in play\n";
-            if (!Driver.Press(control)) Console.WriteLine(w[1] + " can't be pressed now");
+            if (!Driver.Press(control)) said = w[1] + " can't be pressed now\n";
         }
         else if (command == "slide" && w.Length == 3)
         {
@@ -47,7 +47,7 @@ public static class Program
         else if (command != "show")
             return "unknown command: " + line + "\n";
         Driver.Frame();
-        return command == "show" ? Screen() : "";
+        return command == "show" ? Screen() : said;
     }
 
     private static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);

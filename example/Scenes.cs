@@ -120,7 +120,7 @@ public static class Scenes
 
         GameObject skeleton = MakeSoldier<Soldier>("Skeleton", BattleSetUp.Unit.skeleton, 10, 1, 0.2f, 1, 3).gameObject;
         GameObject zombie = MakeSoldier<Soldier>("Zombie", BattleSetUp.Unit.zombie, 20, 0.6f, 0.2f, 1.5f, 4).gameObject;
-        GameObject archer = MakeSoldier<Archer>("Archer", BattleSetUp.Unit.archer, 8, 0.8f, 3, 1.5f, 0).gameObject;
+        Archer archer = MakeSoldier<Archer>("Archer", BattleSetUp.Unit.archer, 8, 0.8f, 3, 1.5f, 0);
         GameObject golem = MakeSoldier<Soldier>("Golem", BattleSetUp.Unit.fleshGolem, 80, 0.5f, 0.25f, 2, 8).gameObject;
         GameObject thrower = MakeSoldier<SplashSoldier>("Thrower", BattleSetUp.Unit.energyThrower, 10, 0.7f, 1.5f, 2, 6).gameObject;
         GameObject ghost = MakeSoldier<Soldier>("Ghost", BattleSetUp.Unit.nonPlayer, 6, 1.5f, 0.2f, 1, 2).gameObject;
@@ -128,8 +128,7 @@ public static class Scenes
         Arrow arrowScript = arrow.AddComponent<Arrow>();
         (arrowScript.speed, arrowScript.damage) = (5, 4);
         arrow.AddComponent<AudioSource>();
-        archer.GetComponent<Archer>().arrowPrefab = arrow;
-        archer.GetComponent<Archer>().arrowDelay = 0.2f;
+        (archer.arrowPrefab, archer.arrowDelay) = (arrow, 0.2f);
         GameObject effect = MakeSprite("Effect", new Vector3());
         effect.SetActive(false);
 
@@ -146,7 +145,7 @@ public static class Scenes
 
         BattleSetUp setup = Make("BattleSetUp").AddComponent<BattleSetUp>();
         (setup.skeletonPrefab, setup.zombiePrefab, setup.archerPrefab, setup.golemPrefab, setup.throwerPrefab) =
-            (skeleton, zombie, archer, golem, thrower);
+            (skeleton, zombie, archer.gameObject, golem, thrower);
         setup.skeletonButton = MakeButton("PlaceSkeleton", setup.transform, setup.SelectSkeleton);
         setup.archerButton = MakeButton("PlaceArcher", setup.transform, setup.SelectArcher);
         setup.zombieButton = MakeButton("PlaceZombie", setup.transform, setup.SelectZombie);
