@@ -30,8 +30,9 @@ public class LifeTransfer : Spell
         foreach (Collider2D collider in hit)
         {
             Soldier man = collider.GetComponent<Soldier>();
-            // Assumes every collider in the radius has a Soldier component. Healing is added
-            // directly and is not capped.
+            // Colliders without a Soldier component are skipped. Healing is added directly and is
+            // not capped.
+            if (man == null) continue;
             if (man.CompareTag("Enemy") && man.healthPoints > 1)
             {
                 man.TakeDamage(damage);

@@ -32,7 +32,7 @@ public class RaiseDead : Spell
             Soldier man = collider.GetComponent<Soldier>();
             // Dead soldiers are still found here because their colliders are only switched to
             // triggers. The corpse is hidden so it cannot be raised twice.
-            if (man.CompareTag("Enemy") && man.healthPoints<1)
+            if (man != null && man.CompareTag("Enemy") && man.healthPoints<1)
             {
                 man.gameObject.SetActive(false);
                 GameObject zombie = Instantiate(zombiePrefab, man.transform.position, Quaternion.identity, Army.playersArmy.transform);

@@ -303,6 +303,7 @@ public class JobTests
             "press GainAcidRain");
         Player.player.hp = 100;
         foreach (Soldier enemy in Enemies) enemy.speed = 0;
+        new GameObject("Rock").AddComponent<CircleCollider2D>().radius = 10;
         Play("press CastMindRape", "click 2 0");
         Assert.Equal(new[] { "Enemy1", "Enemy2", "Enemy4" }, Enemies.Where(e => e.state == Soldier.SoldierState.paused).Select(e => e.gameObject.name));
         Play("press CastFireball", "click 2 1");
@@ -310,6 +311,7 @@ public class JobTests
         Play("press CastRaiseDead", "click 2 0");
         Assert.Single(Army.playersArmy.soldiers, s => s.unitType == BattleSetUp.Unit.zombie);
         Assert.Equal(new[] { "Enemy0", "Enemy2", "Enemy3", "Enemy4" }, Enemies.Select(e => e.gameObject.name));
+        Assert.Equal(81, Player.player.hp);
         Play("wait 3.1");
         Assert.Equal(Soldier.SoldierState.paused, Get<Soldier>("Enemy1").state);
         Assert.Equal(Soldier.SoldierState.moving, Get<Soldier>("Enemy2").state);
@@ -318,6 +320,7 @@ public class JobTests
         Assert.Equal(5, Army.playersArmy.soldiers.Count(s => s.gameObject.name == "Ghost(Clone)"));
         Play("press CastLifeTransfer", "click -4 0");
         Assert.All(Army.playersArmy.soldiers.Where(s => s.gameObject.name == "Ghost(Clone)"), g => Assert.Equal(10, g.healthPoints));
+        Assert.Equal(65, Player.player.hp);
         Play("press CastAcidRain", "click 2 -1.5");
         Assert.Equal(6, Get<Soldier>("Enemy3").healthPoints);
         Play("wait 1");
