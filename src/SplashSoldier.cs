@@ -36,21 +36,21 @@ public class SplashSoldier : Soldier
                 
                 // The circle is centred on the target, so the target itself is hit if it has a
                 // collider inside splashRadius.
-                var col = Physics2D.OverlapCircleAll(targetEnemy.transform.position, splashRadius);
+                var hit = Physics2D.OverlapCircleAll(targetEnemy.transform.position, splashRadius);
 
-                foreach (var c in col)
+                foreach (var collider in hit)
                 {
-                    var s = c.GetComponent<Soldier>();
+                    var soldier = collider.GetComponent<Soldier>();
                     // The attacker never damages itself; other soldiers in range take damage
                     // whatever their side.
-                    if (s != null && s != this)
+                    if (soldier != null && soldier != this)
                     {
                         // Soldiers tagged Enemy take full damage and all others take attackDmg /
                         // 3.
-                        if (s.CompareTag("Enemy"))
-                            s.TakeDamage(attackDmg);
+                        if (soldier.CompareTag("Enemy"))
+                            soldier.TakeDamage(attackDmg);
                         else 
-                            s.TakeDamage(attackDmg / 3);
+                            soldier.TakeDamage(attackDmg / 3);
                     }
 
                     // Once the target dies, the remaining colliders in the circle are skipped for
