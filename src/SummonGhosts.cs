@@ -49,30 +49,28 @@ public class SummonGhosts : Spell
     /// </summary>
     private void SummonFormation(GameObject prefab, Vector3 position)
     {
-        var playersArmy = Army.playersArmy;
-
         position.x += -0.05f;
         position.y += -0.05f;
         
         var newSoldier = Instantiate(prefab, position, Quaternion.identity, Army.playersArmy.transform);
-        playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
+        Army.playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
         position.x += 0.1f;
         
         newSoldier = Instantiate(prefab, position, Quaternion.identity, Army.playersArmy.transform);
-        playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
+        Army.playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
         position.y += 0.1f;
         
         newSoldier = Instantiate(prefab, position, Quaternion.identity, Army.playersArmy.transform);
-        playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
+        Army.playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
         position.x += 0.1f;
         
         newSoldier = Instantiate(prefab, position, Quaternion.identity, Army.playersArmy.transform);
-        playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
+        Army.playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
 
         position.x += -0.05f;
         position.y += -0.025f;
         
         newSoldier = Instantiate(prefab, position, Quaternion.identity, Army.playersArmy.transform);
-        playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
+        Army.playersArmy.AddSoldier(newSoldier.GetComponent<Soldier>());
     }
 }
