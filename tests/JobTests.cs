@@ -28,7 +28,7 @@ public class JobTests
 
     /// <summary>Recruits in the tower, then attacks the first settlement.</summary>
     private static void ToBattle(params string[] inTower) =>
-        Play(new[] { "press Play", "click 0 2", "show" }.Concat(inTower).Concat(new[] { "click -8 -2", "press Attack", "show" }).ToArray());
+        Play(new[] { "press Play", "click 0 2", "show" }.Concat(inTower).Concat(new[] { "click -8 -2", "press Attack" }).ToArray());
 
     [Fact]
     public void PlayStartsTheOverworldWithTheStartMessage()
@@ -201,9 +201,9 @@ public class JobTests
     public void TroopsArePlacedOnTheLeftHalfAndTheBattleStartsOnceAllArePlaced()
     {
         ToBattle("slide SkeletonSlider 5", "press BuySkeletons");
+        Play("press PlaceArcher", "click 3 0", "click -2 0", "click -2 0");
         Assert.Equal(Player.player.firstBattleMessage, Message);
         Get<BattleSetUp>("BattleSetUp").SelectArcher();
-        Play("press PlaceArcher", "click 3 0", "click -2 0", "click -2 0");
         Assert.Equal(4, Player.player.skeletons);
         Assert.Single(Army.playersArmy.GetComponentsInChildren<Soldier>(), s => s.unitType == BattleSetUp.Unit.skeleton);
         Assert.True(Shown("BattleSetUp"));
@@ -245,7 +245,7 @@ public class JobTests
     {
         ToBattle("slide ArcherSlider 1", "press BuyArchers", "slide SkeletonSlider 1", "press BuySkeletons",
             "slide ThrowerSlider 1", "press BuyThrowers");
-        Play("click 0 0.5", "press PlaceThrower", "click 0 0.2", "press PlaceArcher", "click -0.5 -1.5");
+        Play("press PlaceThrower", "click 0 0.2", "press PlaceSkeleton", "click 0 0.5", "press PlaceArcher", "click -0.5 -1.5");
         foreach (Soldier enemy in Enemies) enemy.state = Soldier.SoldierState.paused;
         Play("wait 3.2");
         Soldier skeleton = Army.playersArmy.soldiers.First(s => s.unitType == BattleSetUp.Unit.skeleton);
@@ -271,9 +271,9 @@ public class JobTests
     public void TheSpellBarSelectsCastsChargesAndCoolsDownOnlyUnlockedSpells()
     {
         ToBattle("press GainFireball", "press GainMindRape");
+        Play("press CastFireball");
         Assert.True(Shown("CastFireball") && Shown("CastMindRape"));
         Assert.False(Shown("CastRaiseDead"));
-        Play("press CastFireball");
         Assert.Equal(Color.green, Get<Image>("CastFireball").color);
         Play("press CastFireball");
         Assert.Equal(Color.white, Get<Image>("CastFireball").color);

@@ -44,13 +44,7 @@ namespace UnityEngine
         {
             frame++;
             time += step;
-            behaviours.RemoveAll(b => b.destroyed);
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (Live(b) && !b.started)
-                {
-                    b.started = true;
-                    Send(b, "Start");
-                }
+            StartPending();
             foreach (MonoBehaviour b in behaviours.ToArray())
                 if (Live(b) && b.started) Send(b, "Update");
             foreach (Timer t in timers.ToArray())
@@ -75,6 +69,18 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Start for what has not started, as a new scene's first frame does before any input.</summary>
+        private static void StartPending()
+        {
+            behaviours.RemoveAll(b => b.destroyed);
+            foreach (MonoBehaviour b in behaviours.ToArray())
+                if (Live(b) && !b.started)
+                {
+                    b.started = true;
+                    Send(b, "Start");
+                }
+        }
+
         public static void Wait(float seconds)
         {
             for (int i = 0; i < Math.Round(seconds / step); i++) Frame();
@@ -86,6 +92,7 @@ namespace UnityEngine
         /// <summary>The left button down for the next frame, at a world point, over UI or not.</summary>
         public static void Mouse(Vector3 point, bool overUI)
         {
+            StartPending();
             Input.mousePosition = point;
             Input.down.Add(KeyCode.Mouse0);
             EventSystem.overUI = overUI;
